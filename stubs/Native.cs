@@ -30,7 +30,7 @@ namespace GTA.Native
 
         public static void Call(Hash hash, params InputArgument[] arguments)
         {
-            Run(hash, arguments.Select(argument => argument.Value).ToArray());
+            Call<object>(hash, arguments);
         }
 
         public static T Call<T>(Hash hash, params InputArgument[] arguments)
