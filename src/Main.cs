@@ -16,7 +16,9 @@ namespace RenneNix
         string Developer = "Mileria";
         string Version = "0.6c";
 
-        Ped playerPed = Function.Call<Ped>(Hash.GET_PLAYER_PED, Game.Player);
+        Vehicle lockedVehicle;
+
+        Ped playerPed => Function.Call<Ped>(Hash.GET_PLAYER_PED, Game.Player);
 
         public Main()
         {
@@ -37,7 +39,7 @@ namespace RenneNix
         private void LockCar()
         {
             // While the player is in a vehicle, a press does nothing at all.
-            if (!isinCar && !iscarLocked)
+            if (!isinCar && (!iscarLocked || !Equals(playerPed.LastVehicle, lockedVehicle)))
             {
                 var LastVehicle = playerPed.LastVehicle;
                 // With no last vehicle, this returns before the flag changes, so the next press
@@ -53,6 +55,7 @@ namespace RenneNix
                 Function.Call(Hash.SET_VEHICLE_DOORS_LOCKED, LastVehicle, 2);
 
                 iscarLocked = true;
+                lockedVehicle = LastVehicle;
 
                 Function.Call(Hash.REQUEST_ANIM_DICT, "anim@mp_player_intmenu@key_fob@");
 
@@ -152,8 +155,8 @@ namespace RenneNix
                 // state.
                 IsinCar();
                 // Each press of E toggles between locking and unlocking. The direction comes from
-                // iscarLocked, not from the vehicle's real lock state, so a vehicle changed by
-                // other means can get out of step.
+                // iscarLocked and the vehicle it was set for, not from the vehicle's real lock
+                // state, so a vehicle changed by other means can get out of step.
                 LockCar();
             }           
         }

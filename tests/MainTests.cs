@@ -31,6 +31,7 @@ public class MainTests
     public void EOnFootLocksTheLastVehicle()
     {
         var script = Start();
+        Game.Player.Character = new Ped { LastVehicle = adder }; // the player switches character
         var time = Game.Time;
         script.RaiseKeyDown(Keys.E);
         Assert.Equal(2, adder.LockStatus);
