@@ -48,8 +48,7 @@ namespace RenneNix
                 {
                     return;
                 }
-                var Model = LastVehicle.Model;
-                var Name = Function.Call<string>(Hash.GET_DISPLAY_NAME_FROM_VEHICLE_MODEL, Model);
+                var Name = Function.Call<string>(Hash.GET_DISPLAY_NAME_FROM_VEHICLE_MODEL, LastVehicle.Model);
 
                 UI.Notify(Name + " Locked");
                 Function.Call(Hash.SET_VEHICLE_DOORS_LOCKED, LastVehicle, 2);
@@ -100,8 +99,7 @@ namespace RenneNix
             {
                 return;
             }
-            var Model = LastVehicle.Model;
-            var Name = Function.Call<string>(Hash.GET_DISPLAY_NAME_FROM_VEHICLE_MODEL, Model);
+            var Name = Function.Call<string>(Hash.GET_DISPLAY_NAME_FROM_VEHICLE_MODEL, LastVehicle.Model);
 
             UI.Notify(Name + " Unlocked");
             Function.Call(Hash.SET_VEHICLE_DOORS_LOCKED, LastVehicle, 1);
